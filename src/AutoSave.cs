@@ -1,0 +1,60 @@
+using UnityEngine;
+
+public class AutoSave : MonoBehaviour
+{
+    void AutoSaveNow()
+    {
+        GameSaveManager gsm = GameSaveManager.Instance;
+
+        if (gsm)
+        {
+            if (Application.loadedLevelName != "playhaven")
+            {
+                GameObject go = Player.instanceGO;
+                Player p = go.GetComponentInChildren<Player>();
+                if (p)
+                {
+                    LoadScene ls = GetComponent<LoadScene>();
+                    if (ls)
+                    {
+                        p.Progress = ls.sceneToLoad;
+                    }
+                    else
+                    {
+                        p.Progress = Application.loadedLevelName;
+                    }
+
+                    if (Debug.isDebugBuild)
+                    {
+                        Debug.Log("player's scene progress updated: " + p.Progress);
+                    }
+                }
+            }
+
+            Debug.Log("auto-save start...");
+
+            GameSaveManager.OnSaved += HandleGameSaveManagerOnSaved;
+            GameSaveManager.OnGameSaveManagerProgress += HandleGameSaveManagerOnGameSaveManagerProgress;
+            gsm.Save(true);
+        }
+    }
+
+    void HandleGameSaveManagerOnGameSaveManagerProgress(float progress)
+    {
+        if (Debug.isDebugBuild)
+        {
+            Debug.Log(string.Format("... {0}", progress));
+        }
+    }
+
+    void HandleGameSaveManagerOnSaved()
+    {
+        GameSaveManager.OnSaved -= HandleGameSaveManagerOnSaved;
+        GameSaveManager.OnGameSaveManagerProgress -= HandleGameSaveManagerOnGameSaveManagerProgress;
+
+        if (Debug.isDebugBuild)
+        {
+            Debug.Log("auto-save complete.");
+        }
+    }
+}

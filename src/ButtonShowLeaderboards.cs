@@ -1,0 +1,12 @@
+using UnityEngine;
+
+
+public class ButtonShowLeaderboards : MonoBehaviour
+{	
+	void OnPress( bool isPressed )
+	{
+		if( !isPressed )
+		{
+		}
+	}
+}

@@ -1,0 +1,44 @@
+using System.Collections;
+using UnityEngine;
+
+public class CameraShake : MonoBehaviour {
+	
+	public float shakeTime;
+	public float shakeDistance;
+	public float distanceSensitivity = 10;
+	
+	private bool isShaking;
+
+	public void ShakeNow() {
+		if (isShaking)
+			return;
+
+		StartCoroutine(Shake(1));
+	}
+
+	public void ShakeNow(Vector3 sourcePosition) {
+		if (isShaking)
+			return;
+
+		if (Vector3.Distance(sourcePosition, transform.position) <= distanceSensitivity)
+			StartCoroutine(Shake(1));
+	}
+	
+	public void ShakeNowScaled(float magnitudeScale) {
+		if (isShaking)
+			return;
+
+		StartCoroutine(Shake(magnitudeScale));
+	}
+	
+	private IEnumerator Shake(float K) {
+		isShaking = true;
+		float startTime = Time.time;
+		while (Time.time < startTime + shakeTime * K) {
+			transform.localPosition += Random.insideUnitSphere * (shakeDistance * K);
+			yield return null;
+		}
+		isShaking = false;
+	}
+	
+}

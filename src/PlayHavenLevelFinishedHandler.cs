@@ -1,0 +1,11 @@
+using UnityEngine;
+
+[RequireComponent(typeof(PlayHavenContentRequester))]
+public class PlayHavenLevelFinishedHandler : MonoBehaviour
+{
+	void LevelFinished()
+	{
+		PlayHavenContentRequester requester = GetComponent<PlayHavenContentRequester>();
+		requester.Request();
+	}
+}
