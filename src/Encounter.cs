@@ -33,7 +33,8 @@ public class Encounter : MonoBehaviour
 
 	private void NotifyEnemies()
 	{
-		
+		foreach (Enemy enemy in enemies)
+			enemy.PlayerDetected();
 	}
 	
 	public bool Started

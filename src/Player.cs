@@ -359,7 +359,7 @@ public class Player : MonoBehaviour, IGetSaved
 			if (fullHealAtLevelUp)
 				playerStats.HealFull();
 			else
-				playerStats.HealthMod(healthPerLevel);
+				playerStats.HealthMod(healthPerLevel, true);
 			
 			playerStats.maxArmor += armorPerLevel;
 			

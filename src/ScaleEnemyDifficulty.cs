@@ -52,7 +52,7 @@ public class ScaleEnemyDifficulty : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A QualifiedByPlayerLevel whose levelIs is True raises startLevel to its what, never lowers
+	/// A QualifiedByPlayerLevel whose levelIs is GreaterThan raises startLevel to its what, never lowers
 	/// it.
 	/// </summary>
 	void OnEnable()
@@ -60,7 +60,7 @@ public class ScaleEnemyDifficulty : MonoBehaviour
 		QualifiedByPlayerLevel playerLevelQualifier = GetComponent<QualifiedByPlayerLevel>();
 		if (playerLevelQualifier != null && startLevel < playerLevelQualifier.what)
 		{
-			if (playerLevelQualifier.levelIs == AABool.True)
+			if (playerLevelQualifier.levelIs == QualifiedByPlayerLevel.Operation.GreaterThan)
 			{
 				startLevel = playerLevelQualifier.what;
 			}

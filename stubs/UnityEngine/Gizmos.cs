@@ -1,0 +1,20 @@
+// Part of the stand-in for the Unity engine: editor drawing aids (no editor, so nothing is drawn).
+namespace UnityEngine
+{
+	public static class Gizmos
+	{
+		public static Color color = Color.white;
+
+		public static void DrawLine(Vector3 from, Vector3 to)
+		{
+		}
+
+		public static void DrawSphere(Vector3 center, float radius)
+		{
+		}
+
+		public static void DrawWireSphere(Vector3 center, float radius)
+		{
+		}
+	}
+}
