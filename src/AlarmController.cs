@@ -19,9 +19,9 @@ public class AlarmController : MonoBehaviour
 
     void Update()
     {
-        // Triggered at 5 with decay 10: level 1 decays at time 15, level 2 at (5+10)*2 = 30. The
+        // Triggered at 5 with decay 10: level 1 decays at time 15, level 2 at 5+10*2 = 25. The
         // level drops on the first frame where the rounded value is 0.
-        alertLevelTimeRemaining = Mathf.CeilToInt(((alarmTriggerTime + alarmDecayTime) * (int)alertLevel) - Time.time);
+        alertLevelTimeRemaining = Mathf.CeilToInt(alarmTriggerTime + alarmDecayTime * (int)alertLevel - Time.time);
 
         print(alertLevelTimeRemaining);
 

@@ -4,6 +4,15 @@ public class AutoSave : MonoBehaviour
 {
     void AutoSaveNow()
     {
+        LoadScene ls = GetComponent<LoadScene>();
+        UpdatePlayerProgress(ls ? ls.sceneToLoad : Application.loadedLevelName);
+    }
+
+    /// <summary>
+    /// Sets the player's progress to the scene and saves the game (TriggerToLoadScene sends the scene it loads).
+    /// </summary>
+    void UpdatePlayerProgress(string scene)
+    {
         GameSaveManager gsm = GameSaveManager.Instance;
 
         if (gsm)
@@ -14,15 +23,7 @@ public class AutoSave : MonoBehaviour
                 Player p = go.GetComponentInChildren<Player>();
                 if (p)
                 {
-                    LoadScene ls = GetComponent<LoadScene>();
-                    if (ls)
-                    {
-                        p.Progress = ls.sceneToLoad;
-                    }
-                    else
-                    {
-                        p.Progress = Application.loadedLevelName;
-                    }
+                    p.Progress = scene;
 
                     if (Debug.isDebugBuild)
                     {

@@ -52,6 +52,7 @@ public class BehaviourWhenRenderEnabler : MonoBehaviour
             switch (oSetting.mode)
             {
 				case Mode.Default:
+				case Mode.OnAndStayOn:
 					if (oSetting.behaviour != null && 
                         oSetting.behaviour.gameObject != null)
 					{

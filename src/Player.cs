@@ -146,13 +146,22 @@ public class Player : MonoBehaviour, IGetSaved
 		dm.SetInt("heads", heads);
 		dm.SetString("progress", progress);
 		
-		// Kits picked up during this run are added to the persistent goods here.
+		// Kits picked up during this run are moved to the persistent goods here.
 		if (healthKits != null)
+		{
 			healthKits.Give(healthKitQuantityInstance);
+			healthKitQuantityInstance = 0;
+		}
 		if (armorKits != null)
+		{
 			armorKits.Give(armorKitQuantityInstance);
+			armorKitQuantityInstance = 0;
+		}
 		if (stimKits != null)
+		{
 			stimKits.Give(stimKitQuantityInstance);
+			stimKitQuantityInstance = 0;
+		}
 	}
 	
 	/// <summary>

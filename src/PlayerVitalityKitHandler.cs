@@ -52,9 +52,12 @@ public class PlayerVitalityKitHandler : MonoBehaviour {
 
 	private void EnableInvincible() {
 		playerStats.IsInvincible = true;
+		// The personal force field below the player grows in.
+		BroadcastMessage("ActivateInvincibility", SendMessageOptions.DontRequireReceiver);
 	}
 
 	private void DisableInvincible() {
+		BroadcastMessage("DeactivateInvincibility", SendMessageOptions.DontRequireReceiver);
 		playerStats.IsInvincible = false;
 	}
 }

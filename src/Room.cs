@@ -158,13 +158,14 @@ public class Room : RoomSegment
     }
 
     /// <summary>
-    /// Only mustBeDestroyed objects count. The count never drops below zero, and clearing is
-    /// announced once, when it reaches zero.
+    /// Only mustBeDestroyed objects count, each once. The count never drops below zero, and clearing
+    /// is announced once, when it reaches zero.
     /// </summary>
     public void RoomObjectDestroyed(RoomObject obj)
     {
-        if (obj.mustBeDestroyed)
+        if (obj.mustBeDestroyed && !obj.destroyedMessageAlreadySent)
         {
+            obj.destroyedMessageAlreadySent = true;
             obj.SendMessage("OnRemovedFromRoom", SendMessageOptions.DontRequireReceiver);
 
             // some objs are disabled than destroyed

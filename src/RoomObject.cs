@@ -73,6 +73,21 @@ public class RoomObject : MonoBehaviour
 			room.ObjectMustBeDestroyed(this);
 	}
 
+	/// <summary>
+	/// Tells the room this object is gone when it is disabled or destroyed, as whenToNotifyDestroy says.
+	/// </summary>
+	void OnDisable()
+	{
+		if (whenToNotifyDestroy == WhenToNotifyDestroyed.Disable && room != null)
+			room.RoomObjectDestroyed(this);
+	}
+
+	void OnDestroy()
+	{
+		if (whenToNotifyDestroy == WhenToNotifyDestroyed.Destroy && room != null)
+			room.RoomObjectDestroyed(this);
+	}
+
 	public Room Room
 	{
 		get

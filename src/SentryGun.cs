@@ -254,6 +254,11 @@ public class SentryGun : Device
             roomObject.room.RoomObjectDestroyed( roomObject );
             roomObject.destroyedMessageAlreadySent = true;
         }
+
+        if( OnSentryGunDestroyed != null )
+        {
+            OnSentryGunDestroyed( this );
+        }
     }
 
     void OnCircuitTurnedOn()

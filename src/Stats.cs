@@ -238,6 +238,7 @@ public class Stats : MonoBehaviour, IGetSaved
 		
 		// reset health regeneration time
 		lastDamageTime = Time.time;
+		fullyRegenerated = false;
 		
 		if (OnHealthChanged != null)
 			OnHealthChanged(this, health);

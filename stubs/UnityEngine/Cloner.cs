@@ -75,7 +75,7 @@ namespace UnityEngine
 					if (type == typeof(string)) f.SetValue(target, "");
 					else if (type.IsArray) f.SetValue(target, Array.CreateInstance(type.GetElementType(), 0));
 					else if (type.IsGenericType) f.SetValue(target, Activator.CreateInstance(type));
-					else if (Plain(type) && !type.IsAbstract && depth < 7 && type.GetConstructor(Type.EmptyTypes) != null)
+					else if (Plain(type) && type.IsDefined(typeof(SerializableAttribute), false) && !type.IsAbstract && depth < 7 && type.GetConstructor(Type.EmptyTypes) != null)
 					{
 						var plain = Activator.CreateInstance(type);
 						Defaults(plain, depth + 1);
