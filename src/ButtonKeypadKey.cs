@@ -13,7 +13,7 @@ public class ButtonKeypadKey : MonoBehaviour
     {
         if (!isPressed)
         {
-            this.keypad.PressKey(this.key);
+            keypad.PressKey(key);
         }
     }
 }
