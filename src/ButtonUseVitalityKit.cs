@@ -17,6 +17,18 @@ public class ButtonUseVitalityKit : MonoBehaviour
     private void Start()
     {
         this.player = Player.Instance;
+        InventoryItem.OnInventoryItemPickedUp += HandleInventoryItemOnInventoryItemPickedUp;
+    }
+
+    private void OnDestroy()
+    {
+        InventoryItem.OnInventoryItemPickedUp -= HandleInventoryItemOnInventoryItemPickedUp;
+    }
+
+    void HandleInventoryItemOnInventoryItemPickedUp(string itemId, int quantity)
+    {
+        this.quantityLabel.text = string.Format("{0:d3}", this.player.KitQuantity(this.type));
+        EvaluateDisableButton();
     }
 
     private void OnPress(bool isPressed)

@@ -25,12 +25,11 @@ public class DataManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Makes the GameData folder in the documents path and reads the saved values from disk.
+	/// Makes the GameData folder in the documents path; PlayerPrefs reads the saved values from disk on first use.
 	/// </summary>
 	public void LoadProgress()
 	{
 		Directory.CreateDirectory(GetDocumentsPath() + "/GameData");
-		PlayerPrefs.HasKey("progress");
 		IsReady = true;
 	}
 

@@ -18,7 +18,6 @@ namespace UnityEngine
 	{
 		internal readonly MonoBehaviour owner;
 		internal readonly IEnumerator routine;
-		internal readonly string name;
 		internal bool done;
 		object wait;
 		int wakeFrame;
@@ -28,9 +27,6 @@ namespace UnityEngine
 		{
 			this.owner = owner;
 			this.routine = routine;
-			// An iterator method compiles to a class named "<Method>d__N".
-			var type = routine.GetType().Name;
-			name = type.StartsWith("<") && type.IndexOf('>') > 0 ? type.Substring(1, type.IndexOf('>') - 1) : type;
 		}
 
 		internal bool Due

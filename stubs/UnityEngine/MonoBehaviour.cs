@@ -25,12 +25,9 @@ namespace UnityEngine
 			return co;
 		}
 
-		/// <summary>Stops this script's coroutines whose iterator method has that name.</summary>
-		public void StopCoroutine(string methodName)
-		{
-			foreach (var co in Engine.coroutines)
-				if (co.owner == this && co.name == methodName) co.done = true;
-		}
+		/// <summary>Stops the coroutines started by that name; a coroutine started from an iterator runs on.
+		/// No coroutine here is started by name, so none is stopped.</summary>
+		public void StopCoroutine(string methodName) { }
 
 		public void StopAllCoroutines()
 		{

@@ -1,9 +1,10 @@
 // Part of the stand-in for the Unity engine: WWW, a download of a file:// or http:// address run in
-// the background; its state is polled (isDone), and a coroutine yielding it waits until it is done.
+// the background; its state is polled (isDone, progress), and a coroutine yielding it waits until it is done.
 using System;
 using System.IO;
 using System.Net.Http;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace UnityEngine
@@ -12,6 +13,7 @@ namespace UnityEngine
 	{
 		static readonly HttpClient client = new HttpClient();
 		volatile bool done;
+		long received, length;
 		byte[] data = new byte[0];
 		string failure;
 
@@ -24,9 +26,19 @@ namespace UnityEngine
 				{
 					if (url.StartsWith("file:", StringComparison.OrdinalIgnoreCase)) data = File.ReadAllBytes(new Uri(url).LocalPath);
 					else
-						using (var response = await client.GetAsync(url))
+						using (var response = await client.GetAsync(url, HttpCompletionOption.ResponseHeadersRead))
+						using (var body = new MemoryStream())
 						{
-							data = await response.Content.ReadAsByteArrayAsync();
+							Interlocked.Exchange(ref length, response.Content.Headers.ContentLength ?? 0);
+							var stream = await response.Content.ReadAsStreamAsync();
+							var buffer = new byte[16384];
+							int n;
+							while ((n = await stream.ReadAsync(buffer, 0, buffer.Length)) > 0)
+							{
+								body.Write(buffer, 0, n);
+								Interlocked.Add(ref received, n);
+							}
+							data = body.ToArray();
 							if (!response.IsSuccessStatusCode) failure = (int)response.StatusCode + " " + response.ReasonPhrase;
 						}
 				}
@@ -40,7 +52,15 @@ namespace UnityEngine
 
 		public string url { get; private set; }
 		public bool isDone { get { return done; } }
-		public float progress { get { return done ? 1f : 0f; } }
+		/// <summary>The share of the body received so far; 0 while its length is unknown, 1 when done.</summary>
+		public float progress
+		{
+			get
+			{
+				long total = Interlocked.Read(ref length);
+				return done ? 1f : total > 0 ? Math.Min(1f, (float)Interlocked.Read(ref received) / total) : 0f;
+			}
+		}
 		/// <summary>Null unless the download has failed.</summary>
 		public string error { get { return done ? failure : null; } }
 		public byte[] bytes { get { return done ? data : new byte[0]; } }

@@ -269,6 +269,35 @@ public class EnemyTests : SceneTest
 	}
 
 	[Fact]
+	public void GunsStopFiringWithTheirEffectsOffWhenThePlayerDiesMidBurst()
+	{
+		Stats ammo = Make<Stats>(0, 0), stand = Make<Stats>(3, 0);
+		Turret turret = Child(ammo.gameObject, "turret", typeof(SphereCollider), typeof(AudioSource), typeof(Turret)).GetComponent<Turret>();
+		AutoFireMultiMuzzle muzzle = Child(turret.gameObject, "gun", typeof(AutoFireMultiMuzzle)).GetComponent<AutoFireMultiMuzzle>();
+		muzzle.spawnPoints = new[] { turret.transform };
+		muzzle.bulletPrefab = Prefab("bullet", typeof(SimpleBullet));
+		GameObject sentry = Child(stand.gameObject, "sentry", typeof(SphereCollider), typeof(AudioSource), typeof(SentryGun));
+		sentry.GetComponent<SentryGun>().fireRate = 0.4f;
+		GameObject flash = Child(sentry, "muzzleFlash");
+		Child(sentry, "bulletSpawn");
+		Gun(sentry);
+		Scene(10);
+		((SphereCollider)turret.collider).radius = 15;
+		On(ammo, stand);
+		Enter(turret);
+		for (int i = 0; i < 100 && !(muzzle.firing && flash.active); i++)
+		{
+			sentry.SendMessage("OnTriggerStay", player.collider);
+			Engine.Frame();
+		}
+		Assert.True(muzzle.firing && flash.active);
+
+		Shoot(player);
+		Engine.Run(1);
+		Assert.False(muzzle.firing || flash.active || sentry.GetComponentInChildren<AutoFire>().firing);
+	}
+
+	[Fact]
 	public void HQEncountersRunInTurn()
 	{
 		Scene(30);

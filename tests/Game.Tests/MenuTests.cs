@@ -92,7 +92,17 @@ public class MenuTests : SceneTest
 		var http = new HttpListener();
 		http.Prefixes.Add(url);
 		http.Start();
-		http.BeginGetContext(ar => { var ctx = http.EndGetContext(ar); answer.Wait(); ctx.Response.Close(); }, null);
+		http.BeginGetContext(ar =>
+		{
+			// A body of two bytes: the first at once, the second once answered.
+			var ctx = http.EndGetContext(ar);
+			ctx.Response.ContentLength64 = 2;
+			ctx.Response.OutputStream.Write(new byte[1], 0, 1);
+			ctx.Response.OutputStream.Flush();
+			answer.Wait();
+			ctx.Response.OutputStream.Write(new byte[1], 0, 1);
+			ctx.Response.Close();
+		}, null);
 		return url;
 	}
 
@@ -235,8 +245,8 @@ public class MenuTests : SceneTest
 		Assert.Equal("CONTINUE", Find<ButtonPlay>(mc.mainRoot).buttonLabel.text);
 
 		Press(Find<ButtonPlay>(mc.mainRoot));
-		Until(() => mc.loadingLabel.text == "DOWNLOADING");
-		Assert.Equal("0.00%", mc.loadingProgressLabel.text);
+		Until(() => mc.loadingProgressLabel.text == "50.00%");
+		Assert.Equal("DOWNLOADING", mc.loadingLabel.text);
 		answer.Set();
 		Until(() => Application.loadedLevelName != "");
 

@@ -367,6 +367,29 @@ public class WeaponTests : SceneTest
 	}
 
 	[Fact]
+	public void APickupEnablesItsKitButton()
+	{
+		Player player = NewPlayer();
+		var button = Live<ButtonUseVitalityKit>(typeof(BoxCollider), typeof(UIButton), typeof(UILabel));
+		button.type = VitalityKitType.Stim;
+		button.quantityButton = button.GetComponent<UIButton>();
+		button.quantityLabel = button.GetComponent<UILabel>();
+		Engine.Frame();
+		button.SendMessage("OnPress", true);
+		Assert.False(button.quantityButton.isEnabled);
+
+		var item = Live<InventoryItem>(typeof(BoxCollider), typeof(AudioSource));
+		item.itemId = "stim_kit";
+		item.quantity = 2;
+		item.audioSource = item.audio;
+		Enter(item, player);
+		Assert.True(button.quantityButton.isEnabled);
+		Assert.Equal("002", button.quantityLabel.text);
+		button.SendMessage("OnPress", true);
+		Assert.Equal(1, player.StimKitQuantity);
+	}
+
+	[Fact]
 	public void FeedbackBarSoundAndShake()
 	{
 		Transform camera = MainCamera();
