@@ -20,12 +20,12 @@ public class AlarmController : MonoBehaviour
     void Update()
     {
         // Triggered at 5 with decay 10: level 1 decays at time 15, level 2 at 5+10*2 = 25. The
-        // level drops on the first frame where the rounded value is 0.
+        // level drops on the first frame where the rounded value is 0 or below.
         alertLevelTimeRemaining = Mathf.CeilToInt(alarmTriggerTime + alarmDecayTime * (int)alertLevel - Time.time);
 
         print(alertLevelTimeRemaining);
 
-        if (alertLevelTimeRemaining == 0)
+        if (alertLevelTimeRemaining <= 0)
         {
             DecreaseLevel();
         }

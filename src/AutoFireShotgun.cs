@@ -92,6 +92,7 @@ public class AutoFireShotgun : AutoFire
 
         if (hit.transform && hit.transform.tag == "Enemy")
         {
+            bullets[0].dist = hit.distance;
             hits.Add(hit);
         }
         else

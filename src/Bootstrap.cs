@@ -96,6 +96,10 @@ public class Bootstrap : MonoBehaviour
             VirtualGoodsManager.OnRemoteXMLDataFetchError -= HandleVirtualGoodsManagerOnRemoteXMLDataFetchError;
             VirtualGoodsManager.OnRemoteXMLDataFetchDone -= HandleVirtualGoodsManagerOnRemoteXMLDataFetchDone;
         }
+        else
+        {
+            vgf.AnalyticsFacilitator = AnalyticsFacilitator.instance;
+        }
         
         vgf.InitFromAppStore();        
 

@@ -34,10 +34,12 @@ public class CameraShake : MonoBehaviour {
 	private IEnumerator Shake(float K) {
 		isShaking = true;
 		float startTime = Time.time;
+		Vector3 restPosition = transform.localPosition;
 		while (Time.time < startTime + shakeTime * K) {
-			transform.localPosition += Random.insideUnitSphere * (shakeDistance * K);
+			transform.localPosition = restPosition + Random.insideUnitSphere * (shakeDistance * K);
 			yield return null;
 		}
+		transform.localPosition = restPosition;
 		isShaking = false;
 	}
 	

@@ -15,7 +15,7 @@ public class CheckboxShowThumbpads : MonoBehaviour
     private void Start()
     {
         int value = PlayerPrefs.GetInt("show-thumbpads", 1);
-        this.checkbox.isChecked = (value == 1);
+        this.checkbox.isChecked = this.isChecked = (value == 1);
     }
 
     private void OnActivate(bool isChecked)

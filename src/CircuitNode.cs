@@ -70,7 +70,7 @@ public abstract class CircuitNode : MonoBehaviour
     #region private: helpers
     protected virtual void UpdateAppearance()
     {
-        Color newColor = circuit.IsOn ? stateOn : stateOff;
+        Color newColor = IsOn ? stateOn : stateOff;
 
         if (renderer)
         {

@@ -10,6 +10,7 @@ public class ContentManager : MonoBehaviour
 
     private AssetBundleManager abm;
     private bool isLoadingABundle;
+    private bool loadFailed;
 
     private static ContentManager instance;
     public static ContentManager Instance
@@ -53,13 +54,14 @@ public class ContentManager : MonoBehaviour
 
         if(asset != null)
         {
+            loadFailed = false;
             abm.OnAssetLoadStarted += HandleAssetBundleManagerOnAssetLoadStarted;
             abm.OnAssetLoadError += HandleAssetBundleManagerOnAssetLoadError;
             
         	yield return StartCoroutine(abm.LoadAsset(asset));
 
-        	// loaded..
-        	if (OnAssetLoadCompleted != null) 
+        	// loaded, unless the error event was raised
+        	if (!loadFailed && OnAssetLoadCompleted != null) 
         	{
         		OnAssetLoadCompleted(asset);
         	}
@@ -73,6 +75,7 @@ public class ContentManager : MonoBehaviour
 
     private void HandleAssetBundleManagerOnAssetLoadError(AssetBundleManager.Asset asset, string error)
     {
+	    loadFailed = true;
 	    if (OnAssetLoadFailed != null)
 	    {
 		    OnAssetLoadFailed(asset, error);

@@ -64,15 +64,15 @@ public class HQEncounter1 : MonoBehaviour {
 			exitDoor.IsLocked = false;
 			yield return new WaitForSeconds(1f);
 			
-			// A zero stopping distance lets remainingDistance reach zero at the destination.
+			// A zero stopping distance lets the agent walk onto the destination.
 			navMeshAgent.stoppingDistance = 0f;			// dont stop on contact
 			navMeshAgent.SetDestination(bossEscapeDestination.position);
 			boss.BroadcastMessage("OnChaseObject", bossEscapeDestination);	// needed to trigger animations
             // Gives the agent time to compute its path before remainingDistance is polled.
             yield return new WaitForSeconds(1f);
 			
-			// wait till boss at destination
-			while(navMeshAgent.remainingDistance > float.Epsilon)
+			// wait till boss at destination; an agent halts within a small distance of it
+			while(navMeshAgent.remainingDistance > .1f)
 				yield return null;
 			
 			// go away!

@@ -82,6 +82,7 @@ public class LoadScene : MonoBehaviour
 				// The level pack must finish loading before the scene load, then one more second
 				// passes.
 				yield return StartCoroutine( abm.LoadAsset("levelpack1") );
+				abm.OnAssetLoadStarted -= HandleAbmOnAssetLoadStarted;
 				yield return new WaitForSeconds(1f);
 				Application.LoadLevel(sceneToLoad);
 			}

@@ -537,6 +537,8 @@ public class MenuController : MonoBehaviour {
 
 		if (sequence == "246551937") {
 			keypad.enabled = false;
+			KeypadController.OnKeypadSequenceEntered -= HandleKeypadControllerOnKeypadSequenceEntered;
+			KeypadController.OnKeypadReset -= HandleKeypadControllerOnKeypadReset;
 			this.PlayHavenMenu();
 		}
 	}

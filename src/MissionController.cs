@@ -49,9 +49,9 @@ public class MissionController : MonoBehaviour
 		
 		playerStats = player.GetComponent<Stats>();
 		
-		// Baseline for TotalDamageTaken, taken once at Start. With health 100 and armor 50, Vs and
-		// Vsa both start at 150.
-		Vs = playerStats.health + playerStats.armor;
+		// Baseline for TotalDamageTaken, taken once at Start, with armor scaled as TotalDamageTaken
+		// scales it. With health 100, armor 50 and factor 0.5, Vs and Vsa both start at 200.
+		Vs = playerStats.health + 1 / playerStats.armorAbsorptionFactor * playerStats.armor;
 		Vsa = Vs;
 		
 		// Heads subtracts this, so heads held before the mission don't count toward its score.
@@ -94,8 +94,9 @@ public class MissionController : MonoBehaviour
     /// <param name="delta">Delta.</param>
     private void HandlePlayerVitalityKitHandlerOnArmorKitUsed(float delta)
     {
-        // An armor kit counts half. A 40-point kit lowers Vsa by 20 and raises Vt by 20.
-        delta /= 2f;       // player armor absorption factor
+        // Armor counts as the health it shields. With factor 0.5, a 40-point kit lowers Vsa by 80
+        // and raises Vt by 80.
+        delta /= playerStats.armorAbsorptionFactor;       // player armor absorption factor
 
         Vsa -= delta;      // decrease Vsa by delta
         Vt += delta;       // increase Vt by delta
@@ -173,8 +174,8 @@ public class MissionController : MonoBehaviour
 	{
 		// damage taken = initial total - hp left
         get {
-                // Armor left is scaled by 1 / armorAbsorptionFactor. With Vs 150, Vt 20, health
-                // 60, armor 40 and factor 0.5, damage is 150 + 20 - (60 + 80) = 30.
+                // Armor left is scaled by 1 / armorAbsorptionFactor. With Vs 200, Vt 80, health
+                // 60, armor 40 and factor 0.5, damage is 200 + 80 - (60 + 80) = 140.
                 return ( Vs + 
 	                     Vt - 
                         ( playerStats.health + 

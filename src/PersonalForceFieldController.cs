@@ -18,6 +18,7 @@ public class PersonalForceFieldController : MonoBehaviour
     
     void ActivateInvincibility()
     {
+        StopAllCoroutines();
         StartCoroutine( Activate() );
     }
 
@@ -40,6 +41,7 @@ public class PersonalForceFieldController : MonoBehaviour
     
     void DeactivateInvincibility()
     {
+        StopAllCoroutines();
         StartCoroutine( Deactivate() );
     }
     

@@ -20,7 +20,7 @@ public class PlayerAnalytics : MonoBehaviour
 	void Awake()
 	{
 		// Unity calls Awake even when the component starts disabled. The check skips setup and
-		// subscriptions in that case.
+		// subscriptions in that case, and OnEnable does them when it is enabled later.
 		if (enabled)
 		{
 			player = GetComponent<Player>();
@@ -60,6 +60,9 @@ public class PlayerAnalytics : MonoBehaviour
 	
 	void OnEnable()
 	{
+		if (me == null)
+			Awake();
+
 		// Static, so one log file is shared by every instance and is kept across scene loads.
 		// CreateNew throws if the file exists, and the GameData folder must already exist.
 		if (fileStream == null)

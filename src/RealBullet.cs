@@ -21,6 +21,7 @@ public class RealBullet : MonoBehaviour
 
     protected float spawnTime;
     protected Transform tr;
+    private Collider struck;
 
     protected virtual void OnEnable() {
         tr = transform;
@@ -61,13 +62,14 @@ public class RealBullet : MonoBehaviour
         }
 
         // Any solid hit plays a sound and ends the bullet, whether or not the target is tagged.
+        struck = collider;
         PlayAudio(collider.transform.position);
         
         Spawner.Destroy(gameObject);
     }
 
     protected virtual void PlayAudio(Vector3 whereAt) {
-        AudioClip clip = MaterialImpactManager.GetBulletHitSound(collider.sharedMaterial);
+        AudioClip clip = MaterialImpactManager.GetBulletHitSound(struck.sharedMaterial);
         if (clip != null) {
             AudioSource.PlayClipAtPoint(clip, whereAt, hitSoundVolume);
         }

@@ -74,6 +74,12 @@ public class RobotWarriorAnimationController : CharacterAnimationController {
 		}
 	}
 	
+	private void OnDestroy() {
+		if (player) {
+			player.GetComponent<Stats>().OnDied -= HandlePlayerStatsOnDied;
+		}
+	}
+	
 	private void Update() {
 		// adjust movement blend
 		animation.Blend("walk", targetMovementWeight, 0.5f);
@@ -105,10 +111,12 @@ public class RobotWarriorAnimationController : CharacterAnimationController {
 			isAttacking = false;
 		}
 			targetMovementWeight = 1;
-			// The isWalking guard keeps a single pair of step coroutines running. The right step
-			// waits before playing while the left plays at once, so the steps alternate.
+			// The isWalking guard keeps a single pair of step coroutines running; a pair still waiting
+			// from an earlier walk is stopped first. The right step waits before playing while the
+			// left plays at once, so the steps alternate.
 			if (!isWalking) {
 				isWalking = true;
+				StopAllCoroutines();
 				StartCoroutine(PlayRightStepAudio());
 				StartCoroutine(PlayLeftStepAudio());
 			}
@@ -190,7 +198,9 @@ public class RobotWarriorAnimationController : CharacterAnimationController {
 			// The pitch follows the frame-to-frame change in the facing dot product. A change of
 			// 0.05 or more reaches rotatePitchMax. Because toTarget is not normalized, the same
 			// turn changes the pitch more at greater distance.
-			rotateAudio.pitch = Mathf.Lerp(rotatePitchMin, rotatePitchMax, Mathf.Clamp01(dotProductChange*20));
+			if (rotateAudio) {
+				rotateAudio.pitch = Mathf.Lerp(rotatePitchMin, rotatePitchMax, Mathf.Clamp01(dotProductChange*20));
+			}
 		}
 	}
 	

@@ -80,6 +80,11 @@ public class ScaleEnemyDifficulty : MonoBehaviour
 		}
 	}
 
+	void OnDisable()
+	{
+		Player.OnPlayerSpawned -= HandlePlayerOnPlayerSpawned;
+	}
+
 	void Scale(Player player)
 	{
 		float playerLevel = player.Level;

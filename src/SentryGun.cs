@@ -109,7 +109,7 @@ public class SentryGun : Device
         if( target != null && status == Status.On )
         {
             Quaternion newRotation = Quaternion.LookRotation( target.position - transform.position);
-            transform.rotation = Quaternion.Slerp( transform.rotation, newRotation, Time.time * rotateSpeed );
+            transform.rotation = Quaternion.Slerp( transform.rotation, newRotation, Time.deltaTime * rotateSpeed );
 
             if( freeRotate == false )
             {
@@ -129,7 +129,7 @@ public class SentryGun : Device
     private bool CanSee( Transform target )
     {
         Vector3 forwardVector = target.position - transform.position;
-        var dotResult = Vector3.Dot( transform.forward, forwardVector );
+        var dotResult = Vector3.Dot( transform.forward, forwardVector.normalized );
         var result = dotResult >= Mathf.Cos( Mathf.Deg2Rad * halfFOV );
         return result;
     }

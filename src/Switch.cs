@@ -141,8 +141,7 @@ public class Switch : CircuitNode
     }
 
 	/// <summary>
-	/// True when the circuit is on or this switch's group state is set. It needs a paired circuit
-	/// to read.
+	/// True when the circuit is on (or none is paired) or this switch's group state is set.
 	/// </summary>
-	public bool IsOn { get { return circuit.IsOn || switchStateInGroup; } }
+	public bool IsOn { get { return base.IsOn || switchStateInGroup; } }
 }

@@ -27,7 +27,7 @@ public class SwitchGroup : CircuitNode
         switches = GetComponentsInChildren<Switch>();
 
         foreach (Switch s in switches)
-            s.PairSwitch(this, circuit, true);
+            s.PairSwitch(this, circuit, state);
     }
 
     public void Notify(Switch s)

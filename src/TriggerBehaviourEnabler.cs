@@ -42,7 +42,10 @@ public class TriggerBehaviourEnabler : MonoBehaviour
 			gameObject.collider.enabled = false;
 			foreach(TriggerBehaviourEnabler sibling in siblings)
 			{
-				sibling.collider.enabled = false;
+				if (sibling != null)
+				{
+					sibling.collider.enabled = false;
+				}
 			}
 		}
 	}

@@ -36,6 +36,7 @@ public class TriggerPlayerDeathTrapDOT : MonoBehaviour
 	{
 		// One flag serves every running damage loop, so any exit stops all of them.
 		doApplyDamage = false;
+		StopAllCoroutines();
 	}
 	private IEnumerator ApplyDamage(Stats stats)
 	{

@@ -44,9 +44,12 @@ public class TripLaser : MonoBehaviour
 		{
 			material = renderer.material;
 			// Application.isEditor is also true in the editor's play mode, so the material copy
-			// and the animation loop are set up only in a built player.
+			// and the animation loop are set up only in a built player. The editor animates the
+			// shared material.
 			StartCoroutine(ChoseNewAnimationTargetCoroutine());
 		}
+		else
+			material = renderer.sharedMaterial;
 		// look forward
 		Physics.Raycast(transform.position, transform.forward, out hitInfo);
 	}

@@ -81,10 +81,13 @@ public class Turret : MonoBehaviour
 
     void OnTriggerExit(Collider other)
     {
-        // happens once - triggers need to be reset every time player dies.
-        enabled = false;
-        
-        target = null;
+        if( other.tag == "Player" )
+        {
+            // happens once - triggers need to be reset every time player dies.
+            enabled = false;
+
+            target = null;
+        }
     }
     
     void Update()
@@ -92,7 +95,7 @@ public class Turret : MonoBehaviour
         if( target != null && status == Status.On )
         {
             Quaternion newRotation = Quaternion.LookRotation( target.position - transform.position);
-            transform.rotation = Quaternion.Slerp( transform.rotation, newRotation, Time.time * rotateSpeed );
+            transform.rotation = Quaternion.Slerp( transform.rotation, newRotation, Time.deltaTime * rotateSpeed );
 
             if( freeRotate == false )
             {
@@ -112,7 +115,7 @@ public class Turret : MonoBehaviour
     private bool CanSee( Transform transformOfInterest )
     {
         Vector3 forwardVector = transformOfInterest.position - transform.position;
-        bool result = Vector3.Dot( transform.forward, forwardVector ) >= Mathf.Cos( Mathf.Deg2Rad * halfFOV );
+        bool result = Vector3.Dot( transform.forward, forwardVector.normalized ) >= Mathf.Cos( Mathf.Deg2Rad * halfFOV );
         return result;
     }
     

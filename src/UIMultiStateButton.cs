@@ -24,6 +24,8 @@ public class UIMultiStateButton : MonoBehaviour
         // Captured once. SetState restores this scale after MakePixelPerfect so every state keeps
         // the same size.
         targetScale = target.transform.localScale;
+        // Set before the first OnEnable, which shows the sprite of currentState.
+        currentState = defaultState;
     }
 
     protected virtual void Start ()

@@ -39,6 +39,8 @@ public class Waypoint : MonoBehaviour {
 			}
 			// otherwise determine where next to go
 			else {	
+				// the next waypoint follows this one, whichever follower arrived before
+				waypointGroup.CurrentWaypoint = this;
 				wpf.GoToWaypoint(waypointGroup.NextWaypoint, Random.Range(pauseAndWaitForMin, pauseAndWaitForMax));
 			}
 		}

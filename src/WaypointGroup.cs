@@ -34,6 +34,9 @@ public class WaypointGroup : MonoBehaviour {
 		get {
 			return waypoints[currentWaypoint];
 		}
+		set {
+			currentWaypoint = waypoints.IndexOf(value);
+		}
 	}
 	
 	public Waypoint NextWaypoint {

@@ -18,6 +18,7 @@ public class BootTests : SceneTest
 		Assert.True(DataManager.instance.IsReady);
 		Assert.NotNull(VirtualGoodsManager.instance.FindGoodByName("health_kit"));
 		Assert.NotNull(VirtualGoodsManager.instance.PurchaseFacilitator);
+		Assert.NotNull(VirtualGoodsManager.instance.AnalyticsFacilitator);
 		// The boot object outlives the level load; Bootstrap removes itself.
 		Assert.True(boot);
 		Assert.Null(boot.GetComponent<Bootstrap>());

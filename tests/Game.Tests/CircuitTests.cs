@@ -88,7 +88,8 @@ public class CircuitTests : SceneTest
 		Collider player = Player();
 		Circuit circuit = Make<Circuit>();
 		SwitchGroup group = Make<SwitchGroup>();
-		Switch[] switches = { Active<Switch>(typeof(BoxCollider)), Active<Switch>(typeof(BoxCollider)) };
+		Switch[] switches = { Active<Switch>(typeof(BoxCollider), typeof(Light)), Active<Switch>(typeof(BoxCollider)) };
+		switches[0].stateOff = Color.red;
 		foreach (Switch s in switches)
 			s.transform.parent = group.transform;
 		Device device = Active<Device>(typeof(Light));
@@ -101,6 +102,11 @@ public class CircuitTests : SceneTest
 		Assert.False(circuit.IsOn);
 		Stand(switches[1], player);
 		Assert.True(circuit.IsOn && device.light.color == Color.blue);
+
+		// Unpaired, the group's switches no longer follow the circuit.
+		group.PairNode(circuit, false);
+		circuit.Toggle();
+		Assert.Equal(Color.red, switches[0].light.color);
 	}
 
 	class Listener : MonoBehaviour

@@ -83,6 +83,14 @@ public class EffectTests : SceneTest
 		Assert.Equal(1, button.GetState());
 		Assert.Equal("off", icon.spriteName);
 		Assert.Equal(new Vector3(2, 2, 1), icon.transform.localScale);
+
+		UISprite other = New<UISprite>();
+		UIMultiStateButton second = New<UIMultiStateButton>();
+		other.transform.parent = second.transform;
+		second.spriteNames = button.spriteNames;
+		second.defaultState = 1;
+		Activate(other, second);
+		Assert.Equal("off", other.spriteName);
 	}
 
 	[Fact]

@@ -220,6 +220,9 @@ public class EnemyTests : SceneTest
 		PlayerPrefs.SetInt("level", 101);
 		Enemy enemy = Scaled(1);
 		Assert.Equal(1, enemy.level);
+		// Turned off and on before the player spawns, it still scales once.
+		enemy.gameObject.active = false;
+		enemy.gameObject.active = true;
 		Scene(50);
 		Engine.Frame();
 		Assert.Equal(102, enemy.level);
@@ -238,7 +241,7 @@ public class EnemyTests : SceneTest
 		Turret turret = Child(ammo.gameObject, "turret", typeof(SphereCollider), typeof(AudioSource), typeof(Turret)).GetComponent<Turret>();
 		GameObject sentry = Child(stand.gameObject, "sentry", typeof(SphereCollider), typeof(AudioSource), typeof(SentryGun));
 		Scene(100);
-		player.transform.position = new Vector3(5, 0.5f, 5);
+		player.transform.position = new Vector3(0, 0.5f, 7);
 		ammo.ammo = 10;
 		turret.status = Turret.Status.Off;
 		((SphereCollider)turret.collider).radius = 15;
@@ -295,6 +298,42 @@ public class EnemyTests : SceneTest
 		Shoot(player);
 		Engine.Run(1);
 		Assert.False(muzzle.firing || flash.active || sentry.GetComponentInChildren<AutoFire>().firing);
+	}
+
+	[Fact]
+	public void GunsTurnAtTheirSpeedAndFireOnlyWithinTheirView()
+	{
+		Stats ammo = Make<Stats>(0, 0), stand = Make<Stats>(3, 0);
+		Turret turret = Child(ammo.gameObject, "turret", typeof(SphereCollider), typeof(AudioSource), typeof(Turret)).GetComponent<Turret>();
+		AutoFireMultiMuzzle muzzle = Child(turret.gameObject, "gun", typeof(AutoFireMultiMuzzle)).GetComponent<AutoFireMultiMuzzle>();
+		muzzle.spawnPoints = new[] { turret.transform };
+		muzzle.bulletPrefab = Prefab("bullet", typeof(SimpleBullet));
+		GameObject sentry = Child(stand.gameObject, "sentry", typeof(SphereCollider), typeof(AudioSource), typeof(SentryGun));
+		GameObject flash = Child(sentry, "muzzleFlash");
+		Child(sentry, "bulletSpawn");
+		Gun(sentry);
+		Scene(10);
+		((SphereCollider)turret.collider).radius = 15;
+		On(ammo, stand);
+		Engine.Run(1.5f);
+		// The player stands well off both guns' forward view.
+		player.transform.position = new Vector3(8, 0, 2);
+		Enter(turret);
+		sentry.SendMessage("OnTriggerStay", player.collider);
+		Engine.Frame();
+		foreach (Component gun in new Component[] { turret, sentry.transform })
+			Assert.True(Vector3.Dot(gun.transform.forward, (player.transform.position - gun.transform.position).normalized) < 0.7f);
+		Assert.False(muzzle.firing || flash.active);
+
+		// Something else leaving the turret's range leaves it tracking the player.
+		turret.SendMessage("OnTriggerExit", Make<BoxCollider>(0, 0));
+		bool turretFired = false, sentryFired = false;
+		for (int i = 0; i < 100; i++, Engine.Frame())
+		{
+			turretFired |= muzzle.firing;
+			sentryFired |= flash.active;
+		}
+		Assert.True(turretFired && sentryFired);
 	}
 
 	[Fact]
@@ -381,24 +420,29 @@ public class EnemyTests : SceneTest
 		group.waypoints[2].stopHere = true;
 		On(group.waypoints.ToArray());
 		On(group);
-		Enemy enemy = Robot(0);
-		enemy.gameObject.AddComponent<WaypointFollower>().waypointGroupName = "patrol";
-		On(enemy);
+		// Two robots share the patrol.
+		Enemy[] enemies = { Robot(0), Robot(0) };
+		foreach (Enemy e in enemies)
+			e.gameObject.AddComponent<WaypointFollower>().waypointGroupName = "patrol";
+		On(enemies);
 		string log = "";
-		Waypoint inside = null;
+		Waypoint[] inside = new Waypoint[2];
 		for (int frame = 0; frame < 300; frame++)
 		{
 			Engine.Frame();
 			// The engine's part: the waypoint's trigger on arrival.
-			Waypoint at = group.waypoints.Find(w => w.transform.position == enemy.transform.position);
-			if (at != null && at != inside)
+			for (int i = 0; i < 2; i++)
 			{
-				at.SendMessage("OnTriggerEnter", enemy.collider);
-				log += at.transform.position.x + "@" + Math.Round(Time.time) + " ";
+				Waypoint at = group.waypoints.Find(w => w.transform.position == enemies[i].transform.position);
+				if (at != null && at != inside[i])
+				{
+					at.SendMessage("OnTriggerEnter", enemies[i].collider);
+					log += at.transform.position.x + "@" + Math.Round(Time.time) + " ";
+				}
+				inside[i] = at;
 			}
-			inside = at;
 		}
-		Assert.Equal("0@1 5@3 10@6 ", log);
-		Assert.Equal(0, enemy.animation["walk"].weight);
+		Assert.Equal("0@1 0@1 5@3 5@3 10@6 10@6 ", log);
+		Assert.Equal(0, enemies[0].animation["walk"].weight);
 	}
 }

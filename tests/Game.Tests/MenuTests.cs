@@ -270,9 +270,10 @@ public class MenuTests : SceneTest
 		ContentManager.Instance.Load("levelpack1");
 		Engine.Frame();
 		ContentManager.Instance.Load("playhaven");
-		Until(() => events.Contains("playhaven done"));
+		Until(() => events.Contains("playhaven failed"));
+		Engine.Frame();
 
-		Assert.Equal("levelpack1 started, levelpack1 done; levelpack1 done; playhaven started, playhaven failed, playhaven done; ", events);
+		Assert.Equal("levelpack1 started, levelpack1 done; levelpack1 done; playhaven started, playhaven failed, ", events);
 	}
 
 	[Fact]

@@ -27,7 +27,7 @@ public class MissionTests : SceneTest
 		return log.ToString();
 	}
 
-	static HUDController Scene()
+	static HUDController Scene(float armor = 0, float armorAbsorption = 1)
 	{
 		Managers();
 		HUDController hud = Make<HUDController>();
@@ -45,6 +45,8 @@ public class MissionTests : SceneTest
 		Armory armory = Make<Armory>(typeof(Player), typeof(CapsuleCollider));
 		armory.tag = "Player";
 		armory.GetComponent<Stats>().maxArmor = 100;
+		armory.GetComponent<Stats>().armorAbsorptionFactor = armorAbsorption;
+		armory.GetComponent<Stats>().armor = armor;
 		armory.weapons = new[] { new Armory.Weapon { weaponObject = new GameObject() }, new Armory.Weapon { weaponObject = new GameObject() } };
 		armory.gameObject.active = true;
 		Engine.Frame();
@@ -69,8 +71,8 @@ public class MissionTests : SceneTest
 		player.UseKit(VitalityKitType.Health);
 		player.AddArmorKit(1);
 		player.UseKit(VitalityKitType.Armor);
-		Assert.Equal(15, mc.TotalDamageTaken);
-		Assert.Equal(200, mc.PointsVitalityBonus);
+		Assert.Equal(40, mc.TotalDamageTaken);
+		Assert.Equal(0, mc.PointsVitalityBonus);
 
 		player.SendMessage("PickupHead");
 		mc.Points += 100;
@@ -78,10 +80,24 @@ public class MissionTests : SceneTest
 		player.UseKit(VitalityKitType.Stim);
 		mc.Points += 50;
 		mc.CompletedMission("level2", false);
-		Assert.Contains("HEADS 1\nPOINTS 100\nVITALITY BONUS 200\nDIFFICULTY BONUS 20", hud.missionCompletedLabel.text);
+		Assert.Contains("HEADS 1\nPOINTS 100\nVITALITY BONUS 0\nDIFFICULTY BONUS 20", hud.missionCompletedLabel.text);
 		Tap(hud, "DismissMissionCompleted");
 		Engine.Frame();
 		Assert.Equal("level2", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void ArmorCountsAsTheHealthItShields()
+	{
+		Scene(50, 0.5f);
+		MissionController mc = MissionController.Instance;
+		Player player = Player.Instance;
+		Assert.Equal(0, mc.TotalDamageTaken);
+		player.Stats.OnDamage(40, Vector3.forward, WeaponType.Ballistic);
+		player.AddArmorKit(1);
+		player.UseKit(VitalityKitType.Armor);
+		Assert.Equal(40, mc.TotalDamageTaken);
+		Assert.Equal(600, mc.PointsVitalityBonus);
 	}
 
 	[Fact]

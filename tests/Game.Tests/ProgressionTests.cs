@@ -300,8 +300,13 @@ public class ProgressionTests : SceneTest
 	public void PlayerAnalyticsLogsAndTopsUpKits()
 	{
 		Managers();
-		Player player = PlayerObject().GetComponent<Player>();
-		player.gameObject.AddComponent<PlayerAnalytics>();
+		Player player = PlayerObject(false).GetComponent<Player>();
+		// Off at the start, it sets up when it is turned on.
+		player.gameObject.AddComponent<PlayerAnalytics>().enabled = false;
+		player.gameObject.active = true;
+		Assert.Equal(0, player.HealthKitQuantity);
+		player.GetComponent<PlayerAnalytics>().enabled = true;
+		Engine.Run(1.1f);
 		player.Stats.health = 50;
 		player.UseKit(VitalityKitType.Health);
 		player.LevelUp(1);

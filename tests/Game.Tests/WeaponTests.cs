@@ -282,6 +282,15 @@ public class WeaponTests : SceneTest
 		Enter(pit, player);
 		Engine.Run(2);
 		Assert.True(player.Stats.dead);
+
+		// Out and back in within a tick: only the new loop deals damage, 1000 - 200, then 160 a tick.
+		Stats crate = Target(0, 0);
+		crate.health = 1000;
+		Enter(pit, crate);
+		pit.SendMessage("OnTriggerExit", crate.collider);
+		Enter(pit, crate);
+		Engine.Run(0.6f);
+		Assert.Equal(480, crate.health);
 	}
 
 	[Fact]
@@ -413,6 +422,8 @@ public class WeaponTests : SceneTest
 		Assert.Equal(cameraAt, camera.position);
 		camera.SendMessage("ShakeNow", cameraAt);
 		Assert.NotEqual(cameraAt, camera.position);
+		Engine.Run(0.5f);
+		Assert.Equal(cameraAt, camera.position);
 	}
 
 	[Fact]
