@@ -271,22 +271,29 @@ public class EnemyTests : SceneTest
 		Assert.True(!sentry.active && player.XP == 7 && Count("wreck") == 2);
 	}
 
-	[Fact]
-	public void GunsStopFiringWithTheirEffectsOffWhenThePlayerDiesMidBurst()
+	// A turret at the origin and a sentry gun 3 to its right, with the player 10 ahead.
+	static Turret Guns(float sentryFireRate, out AutoFireMultiMuzzle muzzle, out GameObject sentry, out GameObject flash)
 	{
 		Stats ammo = Make<Stats>(0, 0), stand = Make<Stats>(3, 0);
 		Turret turret = Child(ammo.gameObject, "turret", typeof(SphereCollider), typeof(AudioSource), typeof(Turret)).GetComponent<Turret>();
-		AutoFireMultiMuzzle muzzle = Child(turret.gameObject, "gun", typeof(AutoFireMultiMuzzle)).GetComponent<AutoFireMultiMuzzle>();
+		muzzle = Child(turret.gameObject, "gun", typeof(AutoFireMultiMuzzle)).GetComponent<AutoFireMultiMuzzle>();
 		muzzle.spawnPoints = new[] { turret.transform };
 		muzzle.bulletPrefab = Prefab("bullet", typeof(SimpleBullet));
-		GameObject sentry = Child(stand.gameObject, "sentry", typeof(SphereCollider), typeof(AudioSource), typeof(SentryGun));
-		sentry.GetComponent<SentryGun>().fireRate = 0.4f;
-		GameObject flash = Child(sentry, "muzzleFlash");
+		sentry = Child(stand.gameObject, "sentry", typeof(SphereCollider), typeof(AudioSource), typeof(SentryGun));
+		sentry.GetComponent<SentryGun>().fireRate = sentryFireRate;
+		flash = Child(sentry, "muzzleFlash");
 		Child(sentry, "bulletSpawn");
 		Gun(sentry);
 		Scene(10);
 		((SphereCollider)turret.collider).radius = 15;
 		On(ammo, stand);
+		return turret;
+	}
+
+	[Fact]
+	public void GunsStopFiringWithTheirEffectsOffWhenThePlayerDiesMidBurst()
+	{
+		Turret turret = Guns(0.4f, out AutoFireMultiMuzzle muzzle, out GameObject sentry, out GameObject flash);
 		Enter(turret);
 		for (int i = 0; i < 100 && !(muzzle.firing && flash.active); i++)
 		{
@@ -303,18 +310,7 @@ public class EnemyTests : SceneTest
 	[Fact]
 	public void GunsTurnAtTheirSpeedAndFireOnlyWithinTheirView()
 	{
-		Stats ammo = Make<Stats>(0, 0), stand = Make<Stats>(3, 0);
-		Turret turret = Child(ammo.gameObject, "turret", typeof(SphereCollider), typeof(AudioSource), typeof(Turret)).GetComponent<Turret>();
-		AutoFireMultiMuzzle muzzle = Child(turret.gameObject, "gun", typeof(AutoFireMultiMuzzle)).GetComponent<AutoFireMultiMuzzle>();
-		muzzle.spawnPoints = new[] { turret.transform };
-		muzzle.bulletPrefab = Prefab("bullet", typeof(SimpleBullet));
-		GameObject sentry = Child(stand.gameObject, "sentry", typeof(SphereCollider), typeof(AudioSource), typeof(SentryGun));
-		GameObject flash = Child(sentry, "muzzleFlash");
-		Child(sentry, "bulletSpawn");
-		Gun(sentry);
-		Scene(10);
-		((SphereCollider)turret.collider).radius = 15;
-		On(ammo, stand);
+		Turret turret = Guns(0.25f, out AutoFireMultiMuzzle muzzle, out GameObject sentry, out GameObject flash);
 		Engine.Run(1.5f);
 		// The player stands well off both guns' forward view.
 		player.transform.position = new Vector3(8, 0, 2);
