@@ -34,7 +34,7 @@ public class AlarmController : MonoBehaviour
     public void Trigger()
     {
         // The level stops rising at High (3).
-        if ((int)alertLevel < 3)
+        if (alertLevel < AlertLevel.High)
         {
             ElevateLevel();
         }
@@ -65,7 +65,7 @@ public class AlarmController : MonoBehaviour
 
     private void DecreaseLevel()
     {
-        if ((int)alertLevel == 0)
+        if (alertLevel == AlertLevel.None)
         {
             Debug.LogWarning("Attempting to decrease Alert Level when already at None!");
             return;
@@ -78,7 +78,7 @@ public class AlarmController : MonoBehaviour
             HandleNotifyEnemies(alertLevel);
         }
 
-        if ((int)alertLevel == 0)
+        if (alertLevel == AlertLevel.None)
         {
             CancelAlarm();
             return;

@@ -18,7 +18,7 @@ public class AlarmTrigger : MonoBehaviour
     {
         if (other.gameObject.tag == "Player")
             if (!triggered)
-                if ((int)alarmController.alertLevel < (int)securityLevel)
+                if (alarmController.alertLevel < securityLevel)
                 {
                     alarmController.Trigger();
 

@@ -191,9 +191,9 @@ public class Player : MonoBehaviour, IGetSaved
 		for (int cnt = 2; cnt <= level; cnt++)
 			xpForNextLevel += (cnt * xpFactor);
 		
-		// The stored setting, default 1 (Normal), replaces defaultDifficulty from Awake. Code that
+		// The stored setting, default Normal, replaces defaultDifficulty from Awake. Code that
 		// runs before Start sees the default.
-		difficulty = (Difficulty) PlayerPrefs.GetInt("difficulty", 1);
+		difficulty = (Difficulty) PlayerPrefs.GetInt("difficulty", (int)Difficulty.Normal);
 		
 		// adjust for difficulty
 		switch(difficulty)
