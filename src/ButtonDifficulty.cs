@@ -9,16 +9,16 @@ public class ButtonDifficulty : MonoBehaviour
 
     public UILabel difficultyValueLabel;
 
-    private static int d = -1;
+    private static int difficulty = -1;
 
     private void OnEnable()
     {
-        if (ButtonDifficulty.d == -1)
+        if (ButtonDifficulty.difficulty == -1)
         {
-            d = PlayerPrefs.GetInt("difficulty", 1);
+            difficulty = PlayerPrefs.GetInt("difficulty", (int)Player.Difficulty.Normal);
         }
 
-        this.difficultyValueLabel.text = ((Player.Difficulty)d).ToString().ToUpper();
+        this.difficultyValueLabel.text = ((Player.Difficulty)difficulty).ToString().ToUpper();
     }
     
     private void OnPress(bool isPressed)
@@ -30,19 +30,19 @@ public class ButtonDifficulty : MonoBehaviour
             switch (this.direction)
             {
                 case Direction.Forward:
-                    d = ++d % length;
+                    difficulty = ++difficulty % length;
                     break;
                 case Direction.Backward:
-                    d--;
-                    if (d < 0)
+                    difficulty--;
+                    if (difficulty < 0)
                     {
-                        d = length - 1;
+                        difficulty = length - 1;
                     }
                     break;
             }
 
-            PlayerPrefs.SetInt("difficulty", d);
-            this.difficultyValueLabel.text = ((Player.Difficulty)d).ToString().ToUpper();
+            PlayerPrefs.SetInt("difficulty", difficulty);
+            this.difficultyValueLabel.text = ((Player.Difficulty)difficulty).ToString().ToUpper();
         }
     }
 }

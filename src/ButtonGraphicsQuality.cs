@@ -11,18 +11,18 @@ public class ButtonGraphicsQuality : MonoBehaviour
 
     QualityManager qm;
 
-    private static int q = -1;
+    private static int graphicSetting = -1;
 
     private void Awake()
     {
         this.qm = QualityManager.Instance;
 
-        if (ButtonGraphicsQuality.q == -1)
+        if (ButtonGraphicsQuality.graphicSetting == -1)
         {
-            q = (int)this.qm.CurrentGraphicSetting;
+            graphicSetting = (int)this.qm.CurrentGraphicSetting;
         }
 
-        this.valueLabel.text = ((QualityManager.GraphicSetting)q).ToString().ToUpper();
+        this.valueLabel.text = ((QualityManager.GraphicSetting)graphicSetting).ToString().ToUpper();
     }
     
     private void OnPress(bool isPressed)
@@ -34,19 +34,19 @@ public class ButtonGraphicsQuality : MonoBehaviour
             switch (this.direction)
             {
                 case Direction.Forward:
-                    q = ++q % length;
+                    graphicSetting = ++graphicSetting % length;
                     break;
                 case Direction.Backward:
-                    q--;
-                    if (q < 0)
+                    graphicSetting--;
+                    if (graphicSetting < 0)
                     {
-                        q = length - 1;
+                        graphicSetting = length - 1;
                     }
                     break;
             }
 
-            qm.ApplyGraphicSetting((QualityManager.GraphicSetting)q, false);
-            this.valueLabel.text = ((QualityManager.GraphicSetting)q).ToString().ToUpper();
+            qm.ApplyGraphicSetting((QualityManager.GraphicSetting)graphicSetting, false);
+            this.valueLabel.text = ((QualityManager.GraphicSetting)graphicSetting).ToString().ToUpper();
         }
     }
 }

@@ -31,12 +31,12 @@ public class CameraShake : MonoBehaviour {
 		StartCoroutine(Shake(magnitudeScale));
 	}
 	
-	private IEnumerator Shake(float K) {
+	private IEnumerator Shake(float magnitudeScale) {
 		isShaking = true;
 		float startTime = Time.time;
 		Vector3 restPosition = transform.localPosition;
-		while (Time.time < startTime + shakeTime * K) {
-			transform.localPosition = restPosition + Random.insideUnitSphere * (shakeDistance * K);
+		while (Time.time < startTime + shakeTime * magnitudeScale) {
+			transform.localPosition = restPosition + Random.insideUnitSphere * (shakeDistance * magnitudeScale);
 			yield return null;
 		}
 		transform.localPosition = restPosition;

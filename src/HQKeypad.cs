@@ -29,16 +29,16 @@ public class HQKeypad : Switch {
 	
 	// check to see if hq keypad activated before
 	private void Start() {
-		bool triggered;
+		bool opened;
 		DataManager gameData = DataManager.instance;   // use or fallback to PlayerPrefs
 
 		if(gameData)
-			triggered = gameData.GetInt(KEY, 0) > 0;
+			opened = gameData.GetInt(KEY, 0) > 0;
 		else
-			triggered = PlayerPrefs.GetInt(KEY, 0) > 0;
+			opened = PlayerPrefs.GetInt(KEY, 0) > 0;
 
 		// Once solved, the whole keypad hierarchy is deactivated on every later load.
-		if(triggered)
+		if(opened)
 			gameObject.SetActiveRecursively(false);
 	}
 	

@@ -128,10 +128,9 @@ public class SentryGun : Device
     
     private bool CanSee( Transform target )
     {
-        Vector3 forwardVector = target.position - transform.position;
-        var dotResult = Vector3.Dot( transform.forward, forwardVector.normalized );
-        var result = dotResult >= Mathf.Cos( Mathf.Deg2Rad * halfFOV );
-        return result;
+        Vector3 toTarget = target.position - transform.position;
+        var dotResult = Vector3.Dot( transform.forward, toTarget.normalized );
+        return dotResult >= Mathf.Cos( Mathf.Deg2Rad * halfFOV );
     }
     
     IEnumerator Fire()

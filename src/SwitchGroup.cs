@@ -33,9 +33,9 @@ public class SwitchGroup : CircuitNode
     public void Notify(Switch s)
     {
         allActive = true;
-        foreach (Switch i in switches)
+        foreach (Switch member in switches)
         {
-            if (!i.IsOn)
+            if (!member.IsOn)
                 allActive = false;
         }
 

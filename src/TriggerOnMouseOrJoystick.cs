@@ -6,7 +6,7 @@ using UnityEngine;
 
 public class TriggerOnMouseOrJoystick : MonoBehaviour {
 
-	private bool isUp = false;
+	private bool isDown = false;
 	public SignalSender mouseDownSignals;
 	public SignalSender mouseUpSignals;
 	
@@ -36,13 +36,13 @@ public class TriggerOnMouseOrJoystick : MonoBehaviour {
 	void Update() {
 		var found = Joysticks;
 		if ( found != null && joysticks.Length > 0 ) {
-			if (!isUp &&  found[0].TapCount > 0 ) {
+			if (!isDown &&  found[0].TapCount > 0 ) {
 				mouseDownSignals.SendSignals(this);
-				// The isUp latch makes the down signals fire once per tap.
-				isUp = true;
+				// The isDown latch makes the down signals fire once per tap.
+				isDown = true;
 			} else if ( found[0].TapCount <= 0 ) {
 				mouseUpSignals.SendSignals(this);
-				isUp = false;
+				isDown = false;
 			}
 		}
 	}

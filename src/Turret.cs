@@ -114,9 +114,8 @@ public class Turret : MonoBehaviour
     
     private bool CanSee( Transform transformOfInterest )
     {
-        Vector3 forwardVector = transformOfInterest.position - transform.position;
-        bool result = Vector3.Dot( transform.forward, forwardVector.normalized ) >= Mathf.Cos( Mathf.Deg2Rad * halfFOV );
-        return result;
+        Vector3 toTarget = transformOfInterest.position - transform.position;
+        return Vector3.Dot( transform.forward, toTarget.normalized ) >= Mathf.Cos( Mathf.Deg2Rad * halfFOV );
     }
     
     IEnumerator Fire()
