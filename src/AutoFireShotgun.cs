@@ -204,8 +204,7 @@ public class AutoFireShotgun : AutoFire
             }
         }
 
-        int n = hits.Count;
-        if (n > 0)
+        if (hits.Count > 0)
         {
             float damage = damagePerSecond / frequency / damageScale;
 	

@@ -19,8 +19,7 @@ public class AutoSave : MonoBehaviour
         {
             if (Application.loadedLevelName != "playhaven")
             {
-                GameObject go = Player.instanceGO;
-                Player p = go.GetComponentInChildren<Player>();
+                Player p = Player.instanceGO.GetComponentInChildren<Player>();
                 if (p)
                 {
                     p.Progress = scene;

@@ -26,8 +26,7 @@ public class LoadScene : MonoBehaviour
 
 	private void Start()
 	{
-		var playerGO = Player.instanceGO;
-		player = playerGO.GetComponentInChildren<Player>();
+		player = Player.instanceGO.GetComponentInChildren<Player>();
 	}
 
 	private void LoadSceneNow()

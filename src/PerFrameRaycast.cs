@@ -4,6 +4,6 @@ public class PerFrameRaycast : PerFrameCast
 {
     void Update()
     {
-        var result = Physics.Raycast( tr.position, tr.forward, out hitInfo, Mathf.Infinity, layerMask );
+        Physics.Raycast( tr.position, tr.forward, out hitInfo, Mathf.Infinity, layerMask );
     }
 }

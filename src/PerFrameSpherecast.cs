@@ -6,7 +6,7 @@ public class PerFrameSpherecast : PerFrameCast
     
     void Update()
     {
-        var result = Physics.SphereCast( tr.position, radius, tr.forward, out hitInfo, Mathf.Infinity, layerMask );
+        Physics.SphereCast( tr.position, radius, tr.forward, out hitInfo, Mathf.Infinity, layerMask );
     }
 
     void OnDrawGizmosSelected()

@@ -85,8 +85,7 @@ public class RobotWarriorAnimationController : CharacterAnimationController {
 		animation.Blend("walk", targetMovementWeight, 0.5f);
 		
 		// adjust movement animation speed, if NavMeshAgent is in use (it should be)
-		float characterMovementMagnitude;
-		characterMovementMagnitude = navMeshAgent.velocity.magnitude;
+		float characterMovementMagnitude = navMeshAgent.velocity.magnitude;
 
 		// Walk playback speed follows the agent's speed. With runSpeedFactor 5, a velocity of 2.5
 		// plays at half speed.

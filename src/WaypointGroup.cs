@@ -69,8 +69,7 @@ public class WaypointGroup : MonoBehaviour {
 		if (waypoints != null) {
 			Gizmos.color = Color.magenta;
 			
-			int count = waypoints.Count;
-			if (count > 1) {
+			if (waypoints.Count > 1) {
 				Waypoint start = waypoints[0];
 				Waypoint prev = waypoints[0];
 				for (int i = 1; i < waypoints.Count; i++) {
